@@ -167,7 +167,7 @@ public class Scene
 	}
 
 	/// <summary>One frame with the finger at screen pixel x, y.</summary>
-	void Touch (TouchPhase phase, float x, float y)
+	public void Touch (TouchPhase phase, float x, float y)
 	{
 		Input.touches = new Touch[] { new Touch { phase = phase, position = new Vector2 (x, y) } };
 		Player.Frame (frameTime);

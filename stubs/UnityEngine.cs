@@ -23,8 +23,6 @@ namespace UnityEngine
 
 		public static bool operator != (Object a, Object b) { return !(a == b); }
 		public static implicit operator bool (Object o) { return o != null; }
-		public override bool Equals (object o) { return ReferenceEquals (this, o); }
-		public override int GetHashCode () { return base.GetHashCode (); }
 
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
 		{
@@ -105,8 +103,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		/// <summary>Like Unity's serializer, gives every public List or array field an empty one.
-		/// Awake waits for the next frame, or for Instantiate.</summary>
+		/// <summary>Gives every public List or array field an empty one; Awake waits for the next frame.</summary>
 		public T AddComponent<T> () where T : Component, new()
 		{
 			T c = new T ();
@@ -198,7 +195,6 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2 (); } }
 		public static Vector2 operator - (Vector2 a, Vector2 b) { return new Vector2 (a.x - b.x, a.y - b.y); }
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3 (v.x, v.y, 0); }
-		public override string ToString () { return string.Format ("({0:0.##}, {1:0.##})", x, y); }
 	}
 
 	public struct Vector3
@@ -211,14 +207,11 @@ namespace UnityEngine
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator * (Vector3 a, float d) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
-		public static bool operator == (Vector3 a, Vector3 b) { return (a - b).x * (a - b).x + (a - b).y * (a - b).y + (a - b).z * (a - b).z < 1e-10f; }
+		public static bool operator == (Vector3 a, Vector3 b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
 		public static bool operator != (Vector3 a, Vector3 b) { return !(a == b); }
-		public override bool Equals (object o) { return o is Vector3 && this == (Vector3)o; }
-		public override int GetHashCode () { return x.GetHashCode () ^ y.GetHashCode () ^ z.GetHashCode (); }
 		public static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
 		public static implicit operator Vector2 (Vector3 v) { return new Vector2 (v.x, v.y); }
-		public override string ToString () { return string.Format ("({0:0.##}, {1:0.##}, {2:0.##})", x, y, z); }
 	}
 
 	/// <summary>Holds its Euler angles only: nothing here turns a vector.</summary>
