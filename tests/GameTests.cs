@@ -178,4 +178,122 @@ public class GameTests
 		ManagerGoogle.Instance.ShowSmallBanner ();
 		Assert.False (AdmobManager.Instance.isBannerShown);
 	}
+
+	[Fact]
+	public void ShelvesAreFilledAndTheListShowsTheirGoods ()
+	{
+		Shop ();
+		foreach (ShelveController shelve in PlaygroundController.Instance.shelves)
+			Assert.All (shelve.goodsOnShelve, good => Assert.Equal (good.spriteRenderer.sprite.name, good.name));
+		Assert.Equal (12, PlaygroundController.Instance.allGoodsList.Count);
+		List<string> list = PlaygroundController.Instance.taskGoodsList.ConvertAll (task => task.sprite.name);
+		Assert.Equal (3, list.Distinct ().Count (name => Goods ().Exists (good => good.name == name)));
+	}
+
+	[Fact]
+	public void TrolleyTakesOneOfAKindAndWhenFullPopsOutOrPutsBack ()
+	{
+		Shop ();
+		PlaygroundController shop = PlaygroundController.Instance;
+		TrolleyController trolley = TrolleyController.Instance;
+		List<GoodController> kinds = Goods ().GroupBy (good => good.name).Select (kind => kind.First ()).ToList ();
+		List<GoodController> twins = Goods ().Except (kinds).ToList ();
+		GoodController kind = kinds.Find (good => good.name == twins [0].name);
+		Drop (kind);
+		Assert.Equal (trolley.placeholdersGroup.transform, kind.transform.parent.parent);
+		Drop (twins [0]);
+		Assert.Single (trolley.goodsInTrolley);
+		Assert.Equal (trolley.extraPlaceholder, twins [0].transform.parent);
+		kinds.FindAll (good => good != kind).ForEach (good => Drop (good));
+		Assert.All (shop.taskDashesList, dash => Assert.Equal (1, dash.transform.localScale.x));
+		Assert.Equal (3, shop.taskGoodsInTrolleyCount);
+		Assert.True (shop.goToCheckOutButton.activeSelf);
+		GoodController first = trolley.goodsInTrolley [0];
+		Drop (twins [1]);
+		Assert.True (shop.fullGui.activeSelf && trolley.isNoRoomInTrolley);
+		Assert.DoesNotContain (first, trolley.goodsInTrolley);
+		Assert.Equal (twins [1], trolley.goodsInTrolley [5]);
+		shop.TrolleyControl = PlaygroundController.fullTrolleyAction.PutBack;
+		Drop (twins [2]);
+		Assert.Equal (2, trolley.extraPlaceholder.childCount);
+		Assert.Equal (6, trolley.goodsInTrolley.Count);
+	}
+
+	[Fact]
+	public void TrolleyScreenOpensTakesGoodsOutAndCloses ()
+	{
+		Shop ();
+		TrolleyController trolley = TrolleyController.Instance;
+		Drop (Goods () [0]);
+		Drop (Goods ().Find (good => good.name != Goods () [0].name));
+		Tap (trolley);
+		Assert.True (trolley.isUiOpened);
+		Assert.Equal (trolley.trolleyUIPlaceholders [1].transform.position.x, trolley.goodsInTrolley [1].transform.position.x);
+		Tap (PlaygroundController.Instance.CloseTrolleyButton);
+		Assert.False (trolley.isUiOpened);
+		Assert.Equal (Vector3.zero, trolley.goodsInTrolley [1].transform.localPosition);
+		Tap (trolley);
+		Tap (trolley.goodsInTrolley [0]);
+		Assert.True (trolley.isUiOpened);
+		Tap (trolley.goodsInTrolley [0]);
+		Assert.Empty (trolley.goodsInTrolley);
+		Assert.False (trolley.isUiOpened);
+		Assert.All (PlaygroundController.Instance.taskDashesList, dash => Assert.Equal (0, dash.transform.localScale.x));
+	}
+
+	[Fact]
+	public void FreezePausesTheTrolleyGoodsAndDefrostSeatsThem ()
+	{
+		Shop ();
+		TrolleyController trolley = TrolleyController.Instance;
+		Drop (Goods () [0]);
+		Tap (trolley);
+		scene.Tap (At (trolley).x, At (trolley).y);
+		trolley.freeze ();
+		Vector3 paused = trolley.goodsInTrolley [0].transform.position;
+		scene.Wait (0.5f);
+		Assert.Equal (paused, trolley.goodsInTrolley [0].transform.position);
+		trolley.defrost ();
+		scene.Wait (0.5f);
+		Assert.Equal (Vector3.zero, trolley.goodsInTrolley [0].transform.localPosition);
+	}
+
+	[Fact]
+	public void CheckoutMoneySoundsByValueFollowsTheFingerAndGoesBack ()
+	{
+		Shop ();
+		PlaygroundController shop = PlaygroundController.Instance;
+		shop.taskGoodsList.ForEach (task => Drop (Goods ().Find (good => good.name == task.name)));
+		Tap (shop.goToCheckOutButton.transform);
+		MoneyController[] money = shop.checkOut.GetComponentsInChildren<MoneyController> ();
+		Tap (money [0]);
+		Assert.StartsWith ("bill count", GameManager.Instance.environmentAudioSource.clip.name);
+		Tap (money [2]);
+		Assert.StartsWith ("coin drop", GameManager.Instance.environmentAudioSource.clip.name);
+		Vector3 p = At (money [1]);
+		scene.Touch (TouchPhase.Began, p.x, p.y);
+		scene.Touch (TouchPhase.Moved, p.x, p.y + 144);
+		Assert.Equal (money [1].origin.position.y + 2, money [1].transform.position.y, 3);
+		scene.Touch (TouchPhase.Ended, p.x, p.y + 144);
+		scene.Wait (0.5f);
+		Assert.Equal (money [1].origin.position, money [1].transform.position);
+	}
+
+	[Fact]
+	public void BackKeyReturnsToTheMenuAndTheNextVisitStartsAfresh ()
+	{
+		Shop ();
+		GoodController dropped = Goods () [0];
+		Drop (dropped);
+		scene.Back ();
+		Assert.True (MenuController.Instance.gameObject.activeSelf && AdmobManager.Instance.isBannerShown);
+		scene.Wait (2);
+		Tap (MenuController.Instance.playButton.transform);
+		Assert.True (dropped == null);
+		Assert.Empty (TrolleyController.Instance.goodsInTrolley);
+		Assert.Equal (12, PlaygroundController.Instance.allGoodsList.Count);
+		Assert.Equal (0, PlaygroundController.Instance.taskGoodsInTrolleyCount);
+		Drop (Goods () [0]);
+		Assert.Single (TrolleyController.Instance.goodsInTrolley);
+	}
 }
