@@ -3,6 +3,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using static ButtonController;
 
 public class Scene
 {
@@ -14,41 +15,41 @@ public class Scene
 		UnityEngine.Random.InitState (seed);
 		AdmobManager.Instance = new AdmobManager ();
 
-		GameManager game = Make ("GameManager", null, 0, 0).AddComponent<GameManager> ();
-		game.music = Make ("music", game.transform, 0, 0).AddComponent<AudioSource> ();
-		game.environmentAudioSource = Make ("environment", game.transform, 0, 0).AddComponent<AudioSource> ();
-		game.peppaAudioSource = Make ("voice", game.transform, 0, 0).AddComponent<AudioSource> ();
-		game.dadAudioSource = Make ("dad voice", game.transform, 0, 0).AddComponent<AudioSource> ();
-		Make ("InputManager", null, 0, 0).AddComponent<InputManager> ().touchInputMask = -1;
-		Make ("ManagerGoogle", null, 0, 0).AddComponent<ManagerGoogle> ();
-		Make ("Languages", null, 0, 0).AddComponent<Languages> ();
-		Make ("LanguageAudio", null, 0, 0).AddComponent<LanguageAudio> ();
-		RateMeDialog rate = Make ("RateMeDialog", null, 0, 0).AddComponent<RateMeDialog> ();
+		GameManager game = Make ("GameManager").AddComponent<GameManager> ();
+		game.music = Make ("music", game.transform).AddComponent<AudioSource> ();
+		game.environmentAudioSource = Make ("environment", game.transform).AddComponent<AudioSource> ();
+		game.peppaAudioSource = Make ("voice", game.transform).AddComponent<AudioSource> ();
+		game.dadAudioSource = Make ("dad voice", game.transform).AddComponent<AudioSource> ();
+		Make ("InputManager").AddComponent<InputManager> ().touchInputMask = -1;
+		Make ("ManagerGoogle").AddComponent<ManagerGoogle> ();
+		Make ("Languages").AddComponent<Languages> ();
+		Make ("LanguageAudio").AddComponent<LanguageAudio> ();
+		RateMeDialog rate = Make ("RateMeDialog").AddComponent<RateMeDialog> ();
 		rate.package_name = "com.example.shoppinggame";
 		rate.dialog = Sprite ("rate dialog", null, 0, 0, -5, 6, 4);
-		Button ("rate now", rate.dialog.transform, -1.5f, -1, ButtonController.Actions.RateNow);
-		Button ("rate later", rate.dialog.transform, 1.5f, -1, ButtonController.Actions.RateLater);
+		Button ("rate now", rate.dialog.transform, -1.5f, -1, Actions.RateNow);
+		Button ("rate later", rate.dialog.transform, 1.5f, -1, Actions.RateLater);
 
 		GameObject splash = Sprite ("splash", null, 0, 0, 0, 17, 10);
-		MenuController menu = Make ("Menu", null, 0, 0).AddComponent<MenuController> ();
-		PlaygroundController shop = Make ("Playground", null, 0, 0).AddComponent<PlaygroundController> ();
+		MenuController menu = Make ("Menu").AddComponent<MenuController> ();
+		PlaygroundController shop = Make ("Playground").AddComponent<PlaygroundController> ();
 		game.screens = new BaseController[] { splash.AddComponent<SplashController> (), menu, shop };
 
 		Transform m = menu.transform;
 		menu.peppaLogo = Sprite ("logo", m, 0, 2);
 		menu.car = Sprite ("car", m, -3.8f, -3.5f, 0, 3, 2);
-		menu.playButton = Button ("play", m, 0, -1, ButtonController.Actions.Play).gameObject;
-		menu.music_btn = Button ("music", m, -7, 4, ButtonController.Actions.Music);
+		menu.playButton = Button ("play", m, 0, -1, Actions.Play).gameObject;
+		menu.music_btn = Button ("music", m, -7, 4, Actions.Music);
 		menu.musicButton = menu.music_btn.gameObject;
-		menu.sounds_btn = Button ("sound", m, -5.5f, 4, ButtonController.Actions.Sound);
+		menu.sounds_btn = Button ("sound", m, -5.5f, 4, Actions.Sound);
 		menu.soundButton = menu.sounds_btn.gameObject;
-		menu.rateButton = Button ("rate", m, 7, 4, ButtonController.Actions.Rate).gameObject;
+		menu.rateButton = Button ("rate", m, 7, 4, Actions.Rate).gameObject;
 		menu.purchaseButton = Sprite ("purchase", m, 5.5f, 4);
 		menu.moreGamesButton = Sprite ("more games", m, 7, -4);
-		menu.ChooseLanguageButton = Button ("language", m, -7, -4, ButtonController.Actions.Language);
+		menu.ChooseLanguageButton = Button ("language", m, -7, -4, Actions.Language);
 		menu.flagPannel = Make ("flags", m, -7, -2.5f);
 		foreach (string language in new string[] { "English", "German", "French" })
-			menu.flags.Add (Button (language, menu.flagPannel.transform, menu.flags.Count * 1.5f, 0, ButtonController.Actions.Flag));
+			menu.flags.Add (Button (language, menu.flagPannel.transform, menu.flags.Count * 1.5f, 0, Actions.Flag));
 
 		Transform s = shop.transform;
 		shop.self = shop.gameObject;
@@ -81,11 +82,11 @@ public class Scene
 		trolley.extraPlaceholder = Make ("extra spot", s, 3.5f, -3.5f).transform;
 		shop.trolleyUIBackground = Sprite ("trolley screen", s, 0, 0, -2, 17, 10);
 		shop.trolleyUIBackground.transform.localScale = Vector3.zero;
-		shop.CloseTrolleyButton = Button ("close", shop.trolleyUIBackground.transform, 7, 3.5f, ButtonController.Actions.CloseTrolley);
+		shop.CloseTrolleyButton = Button ("close", shop.trolleyUIBackground.transform, 7, 3.5f, Actions.CloseTrolley);
 		shop.fullGui = Sprite ("trolley full", s, 0, 0, -4, 6, 2);
 		shop.fullGui.SetActive (false);
 		shop.pauseGUI = Sprite ("pause", s, -8, 4.3f);
-		shop.goToCheckOutButton = Button ("go to checkout", s, 6, 1, ButtonController.Actions.CheckOut).gameObject;
+		shop.goToCheckOutButton = Button ("go to checkout", s, 6, 1, Actions.CheckOut).gameObject;
 		GameObject people = Make ("people", s, -7.5f, -3);
 		shop.dadTranasform = Sprite ("dad", people.transform, 0, 0, 0, 1.5f, 3).transform;
 		shop.georgeTranasform = Sprite ("George", people.transform, 1.5f, 0, 0, 1, 2).transform;
@@ -112,9 +113,9 @@ public class Scene
 				if (f.FieldType == typeof(AudioClip))
 					f.SetValue (b, Sound (f.Name));
 				else if (f.FieldType == typeof(GameObject))
-					f.SetValue (b, Make (f.Name, null, 0, 0));
+					f.SetValue (b, Make (f.Name));
 				else if (f.FieldType == typeof(Transform))
-					f.SetValue (b, Make (f.Name, null, 0, 0).transform);
+					f.SetValue (b, Make (f.Name).transform);
 			}
 	}
 
@@ -130,7 +131,7 @@ public class Scene
 		return new AudioClip { name = name };
 	}
 
-	static GameObject Make (string name, Transform parent, float x, float y, float z = 0)
+	static GameObject Make (string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
 	{
 		GameObject go = new GameObject (name);
 		go.transform.parent = parent;
@@ -151,7 +152,7 @@ public class Scene
 		return go;
 	}
 
-	static ButtonController Button (string name, Transform parent, float x, float y, ButtonController.Actions action)
+	static ButtonController Button (string name, Transform parent, float x, float y, Actions action)
 	{
 		ButtonController button = Collider (Sprite (name, parent, x, y, -1)).AddComponent<ButtonController> ();
 		button.action = action;

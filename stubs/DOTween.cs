@@ -96,12 +96,15 @@ namespace DG.Tweening
 			return tween;
 		}
 
-		public static Tween DOMove (this Transform t, Vector3 to, float duration) { return To (t, () => t.position, v => t.position = v, to, duration); }
-		public static Tween DOMoveX (this Transform t, float x, float duration) { return To (t, () => t.position, v => t.position = v, new Vector3 (x, 0, 0), duration, 0); }
-		public static Tween DOMoveY (this Transform t, float y, float duration) { return To (t, () => t.position, v => t.position = v, new Vector3 (0, y, 0), duration, 1); }
-		public static Tween DOLocalMove (this Transform t, Vector3 to, float duration) { return To (t, () => t.localPosition, v => t.localPosition = v, to, duration); }
-		public static Tween DOLocalMoveX (this Transform t, float x, float duration) { return To (t, () => t.localPosition, v => t.localPosition = v, new Vector3 (x, 0, 0), duration, 0); }
-		public static Tween DOLocalMoveY (this Transform t, float y, float duration) { return To (t, () => t.localPosition, v => t.localPosition = v, new Vector3 (0, y, 0), duration, 1); }
+		static Tween Move (Transform t, Vector3 to, float duration, int axis = -1) { return To (t, () => t.position, v => t.position = v, to, duration, axis); }
+		static Tween LocalMove (Transform t, Vector3 to, float duration, int axis = -1) { return To (t, () => t.localPosition, v => t.localPosition = v, to, duration, axis); }
+
+		public static Tween DOMove (this Transform t, Vector3 to, float duration) { return Move (t, to, duration); }
+		public static Tween DOMoveX (this Transform t, float x, float duration) { return Move (t, new Vector3 (x, 0, 0), duration, 0); }
+		public static Tween DOMoveY (this Transform t, float y, float duration) { return Move (t, new Vector3 (0, y, 0), duration, 1); }
+		public static Tween DOLocalMove (this Transform t, Vector3 to, float duration) { return LocalMove (t, to, duration); }
+		public static Tween DOLocalMoveX (this Transform t, float x, float duration) { return LocalMove (t, new Vector3 (x, 0, 0), duration, 0); }
+		public static Tween DOLocalMoveY (this Transform t, float y, float duration) { return LocalMove (t, new Vector3 (0, y, 0), duration, 1); }
 		public static Tween DORotate (this Transform t, Vector3 to, float duration) { return To (t, () => t.rotation.eulerAngles, v => t.rotation = Quaternion.Euler (v), to, duration); }
 		public static Tween DOScale (this Transform t, Vector3 to, float duration) { return To (t, () => t.localScale, v => t.localScale = v, to, duration); }
 

@@ -324,16 +324,14 @@ namespace UnityEngine
 	{
 		public const float pixelsPerUnit = 72;
 		public static readonly Camera main = new Camera ();
-		public int pixelWidth = 1280, pixelHeight = 720;
-
 		public Vector3 ScreenToWorldPoint (Vector3 p)
 		{
-			return new Vector3 ((p.x - pixelWidth / 2) / pixelsPerUnit, (p.y - pixelHeight / 2) / pixelsPerUnit, p.z);
+			return new Vector3 ((p.x - 640) / pixelsPerUnit, (p.y - 360) / pixelsPerUnit, p.z);
 		}
 
 		public Vector3 WorldToScreenPoint (Vector3 p)
 		{
-			return new Vector3 (p.x * pixelsPerUnit + pixelWidth / 2, p.y * pixelsPerUnit + pixelHeight / 2, p.z);
+			return new Vector3 (p.x * pixelsPerUnit + 640, p.y * pixelsPerUnit + 360, p.z);
 		}
 	}
 
