@@ -69,13 +69,14 @@ public class GoodController : InputBase
 		isDragged = false;
 		RemoveFocus ();
 		TrolleyController trolley = TrolleyController.Instance;
+		PlaygroundController playground = PlaygroundController.Instance;
 		if (!trolley.GetComponent<SpriteRenderer> ().bounds.Contains (point)) {
 			transform.DOLocalMove (shelvePosition, 0.3f);
 			return true;
 		}
 		if (!trolley.isHasRoom ()) {
-			PlaygroundController.Instance.fullGui.SetActive (true);
-			PlaygroundController.Instance.fullGui.transform.localScale = Vector3.one;
+			playground.fullGui.SetActive (true);
+			playground.fullGui.transform.localScale = Vector3.one;
 			trolley.isNoRoomInTrolley = true;
 		}
 		GameObject place = trolley.getFreePlaceHolder (this);
@@ -84,10 +85,9 @@ public class GoodController : InputBase
 		if (place == trolley.extraPlaceholder.gameObject)
 			return true;
 		trolley.addToTrolley (this);
-		PlaygroundController.Instance.animatedObjects.Add (this);
+		playground.animatedObjects.Add (this);
 		collider2D.enabled = false;
 		trolley.collider2D.enabled = true;
-		PlaygroundController playground = PlaygroundController.Instance;
 		for (int i = 0; i < playground.taskGoodsList.Count; i++) {
 			Transform dash = playground.taskDashesList [i].transform;
 			if (playground.taskGoodsList [i].name == name && dash.localScale == Vector3.zero) {
