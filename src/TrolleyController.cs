@@ -119,7 +119,7 @@ public class TrolleyController : InputBase
 				GoodController temp = goodsInTrolley[0];
 				temp.transform.DOMoveX (-5, 0.5f);
 				temp.transform.DOMoveY (10, 0.5f).OnComplete (() => {
-					Destroy (temp);
+					Destroy (temp.gameObject);
 				});
 				goodsInTrolley.RemoveAt(0);
 				return returnVal;
@@ -213,13 +213,9 @@ public class TrolleyController : InputBase
 	void updateAnimatedList ()
 	{
 		for (int i = 0; i < PlaygroundController.Instance.animatedObjects.Count; i++) {
-			// Removes an animated object as soon as any trolley good differs from it.
-			for (int y =0; y < goodsInTrolley.Count; y++) {
-				if (!PlaygroundController.Instance.animatedObjects[i].Equals(goodsInTrolley[y])) {
-					PlaygroundController.Instance.animatedObjects.RemoveAt(i);
-					break;
-				}
-			}
+			// Removes an animated object that is no longer in the trolley.
+			if (!goodsInTrolley.Contains(PlaygroundController.Instance.animatedObjects[i]))
+				PlaygroundController.Instance.animatedObjects.RemoveAt(i--);
 		}
 	}
 	void updateTaskList ()
@@ -232,12 +228,11 @@ public class TrolleyController : InputBase
 	}
 	void CheckIfGoodsCountNotEqualPlacehldrs()
 	{
-		// Removing while iterating forward skips the element after each removal.
 		for (int i  = 0; i< filledPlaceHolders.Count; i ++){
 			if (filledPlaceHolders[i].transform.childCount == 0)
 			{
 				freePlaceHolders.Add(filledPlaceHolders[i]);
-				filledPlaceHolders.RemoveAt(i);
+				filledPlaceHolders.RemoveAt(i--);
 			}
 		}
 		// On a count mismatch every good is reassigned to slot i in TrolleyPlaceHolders order, and
@@ -287,7 +282,7 @@ public class TrolleyController : InputBase
 		// used.
 		for (int i = 0; i < goodsInTrolley.Count; i++) {
 			if(goodsInTrolley[i] == null)
-				goodsInTrolley.RemoveAt(i);
+				goodsInTrolley.RemoveAt(i--);
 		}
 
 		if (!isUiOpened)
@@ -400,7 +395,8 @@ public class TrolleyController : InputBase
 	public void release ()
 	{
 		foreach (GoodController item in goodsInTrolley) {
-			Destroy(item.gameObject);
+			if (item != null)
+				Destroy(item.gameObject);
 		}
 		foreach (Transform goodContainer in extraPlaceholder.gameObject.transform)
 			Destroy (goodContainer.gameObject);

@@ -212,6 +212,7 @@ public class GameTests
 		Drop (twins [1]);
 		Assert.True (shop.fullGui.activeSelf && trolley.isNoRoomInTrolley);
 		Assert.DoesNotContain (first, trolley.goodsInTrolley);
+		Assert.True (first.gameObject == null);
 		Assert.Equal (twins [1], trolley.goodsInTrolley [5]);
 		shop.TrolleyControl = PlaygroundController.fullTrolleyAction.PutBack;
 		Drop (twins [2]);
