@@ -11,7 +11,7 @@ public class GoodController : InputBase
 	public bool isHeap;
 	public bool isShelvePiece;
 	public SpriteRenderer spriteRenderer { get; private set; }
-	public BoxCollider2D boxCollder2d { get; private set; }
+	public BoxCollider2D boxCollider2d { get; private set; }
 
 	bool isDragged;
 	Vector3 shelvePosition;
@@ -19,7 +19,7 @@ public class GoodController : InputBase
 	void Awake ()
 	{
 		spriteRenderer = GetComponent<SpriteRenderer> ();
-		boxCollder2d = GetComponent<BoxCollider2D> ();
+		boxCollider2d = GetComponent<BoxCollider2D> ();
 	}
 
 	/// <summary>
@@ -35,7 +35,7 @@ public class GoodController : InputBase
 
 	public void adjustColliderSize ()
 	{
-		boxCollder2d.size = spriteRenderer.sprite.bounds.size;
+		boxCollider2d.size = spriteRenderer.sprite.bounds.size;
 	}
 
 	public override bool OnTouchDown (Vector2 point)

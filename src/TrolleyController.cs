@@ -72,7 +72,7 @@ public class TrolleyController : InputBase
 
 		item.transform.parent = PlaygroundController.Instance.self.transform;
 		// Frees slot 0 regardless of which slot the item occupied;
-		// CheckIfGoodsCountNotEqualPlacehldrs later rebuilds the pairing when counts disagree.
+		// CheckIfGoodsCountNotEqualPlaceholders later rebuilds the pairing when counts disagree.
 		if (filledPlaceHolders.Count > 0 && filledPlaceHolders [0] != null)
 			freePlaceHolders.Add (filledPlaceHolders [0]);
 		if (filledPlaceHolders.Count > 0)
@@ -82,7 +82,7 @@ public class TrolleyController : InputBase
 		item.transform.DOLocalMoveY (10, 0.1f).OnComplete (() => {
 			if (item != null)
 				Destroy (item.gameObject);
-			item.boxCollder2d.enabled = true;
+			item.boxCollider2d.enabled = true;
 		});
 
 
@@ -114,15 +114,15 @@ public class TrolleyController : InputBase
 			switch (PlaygroundController.Instance.TrolleyControl)
 			{
 			case PlaygroundController.fullTrolleyAction.PopOutFirst:
-				GameObject returnVal = goodsInTrolley [0].transform.parent.gameObject;
+				GameObject freedPlace = goodsInTrolley [0].transform.parent.gameObject;
 				goodsInTrolley[0].transform.parent = transform;
-				GoodController temp = goodsInTrolley[0];
-				temp.transform.DOMoveX (-5, 0.5f);
-				temp.transform.DOMoveY (10, 0.5f).OnComplete (() => {
-					Destroy (temp.gameObject);
+				GoodController popped = goodsInTrolley[0];
+				popped.transform.DOMoveX (-5, 0.5f);
+				popped.transform.DOMoveY (10, 0.5f).OnComplete (() => {
+					Destroy (popped.gameObject);
 				});
 				goodsInTrolley.RemoveAt(0);
-				return returnVal;
+				return freedPlace;
 			case PlaygroundController.fullTrolleyAction.PutBack:
 				return extraPlaceholder.gameObject;
 			default:
@@ -139,14 +139,13 @@ public class TrolleyController : InputBase
 				return extraPlaceholder.gameObject;
 			}
 		}
-		int temp2;
 		// Picks a random free slot so goods land in varied positions; with no free slots this
 		// index is out of range.
-		temp2 = Random.Range (0, freePlaceHolders.Count);
-		filledPlaceHolders.Add (freePlaceHolders [temp2]);
-		GameObject myVal = freePlaceHolders [temp2];
-		freePlaceHolders.RemoveAt (temp2);
-		return myVal;
+		int index = Random.Range (0, freePlaceHolders.Count);
+		filledPlaceHolders.Add (freePlaceHolders [index]);
+		GameObject freePlace = freePlaceHolders [index];
+		freePlaceHolders.RemoveAt (index);
+		return freePlace;
 	}
 	
 	public void addToTrolley (GoodController obj)
@@ -226,7 +225,7 @@ public class TrolleyController : InputBase
 			}
 		}
 	}
-	void CheckIfGoodsCountNotEqualPlacehldrs()
+	void CheckIfGoodsCountNotEqualPlaceholders()
 	{
 		for (int i  = 0; i< filledPlaceHolders.Count; i ++){
 			if (filledPlaceHolders[i].transform.childCount == 0)
@@ -334,7 +333,7 @@ public class TrolleyController : InputBase
 			PlaygroundController.Instance.pauseGUI.SetActive (true);
 			PlaygroundController.Instance.defrostWorld ();
 			moveGoodsFromUIToTrolley ();
-			CheckIfGoodsCountNotEqualPlacehldrs();
+			CheckIfGoodsCountNotEqualPlaceholders();
 			updateTaskList ();
 			PlaygroundController.Instance.CloseTrolleyButton.collider2D.enabled = false;
 			PlaygroundController.Instance.checkIfTaskComplete();
