@@ -26,7 +26,7 @@ public class RateMeDialog : MonoBehaviour
 		// PlayerPrefs has no bool, so 1 means ask and 0 means don't. On first run, 1 is written so
 		// the dialog will be offered.
 		if (PlayerPrefs.HasKey(ask_key))
-			need_ask = (PlayerPrefs.GetInt(ask_key)==1) ? true : false;
+			need_ask = PlayerPrefs.GetInt(ask_key)==1;
 		else
 		{
 			need_ask = true;

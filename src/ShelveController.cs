@@ -42,7 +42,7 @@ public void locateGoods()
 		newGood.transform.localPosition = Vector3.back;
 		// Goods are later matched to the shopping list by name, so the name must come from the
 		// sprite chosen in init.
-		newGood.name = newGood.spriteRenderer.sprite.name.ToString();
+		newGood.name = newGood.spriteRenderer.sprite.name;
 		newGood.adjustColliderSize();
 		PlaygroundController.Instance.allGoodsList.Add(newGood);
 	}
